@@ -529,13 +529,13 @@ public class CarParkGameRule : MonoBehaviour
     {
         player.SetActive(false);
         followCamera.ChangeCameraByName("Camera2", true);
-        followCamera.target = (((RideTriger)note.data["RideCar"]).car.transform);
+        followCamera.target = (((GoUpTriger)note.data["RideCar"]).car.transform);
     }
     void UnRideCar(NotificationCenter.Notification note)
     {
 
         player.SetActive(true);
-        player.transform.position = ((RideTriger)note.data["RideCar"]).transform.position;
+        player.transform.position = ((GoUpTriger)note.data["RideCar"]).transform.position;
 
         followCamera.ChangeCameraByName("Camera1", true);
         followCamera.target = player.transform;

@@ -1,0 +1,9 @@
+namespace GameDataEditor
+{
+    public class GDECarData
+    {
+        public string Key;
+        public bool isunlcok;
+        public int money;
+    }
+}

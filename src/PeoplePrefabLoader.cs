@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PeoplePrefabLoader : MonoBehaviour
+{
+    public GameObject[] peoplePrefabs;
+}
