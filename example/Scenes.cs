@@ -17,6 +17,7 @@ public static class Scenes
     public static Dictionary<string, UITween> tweens = new Dictionary<string, UITween>();
     static Transform root;
     static GameObject levelIconPrefab;
+    public static LevelMap map;
 
     public static void Boot(string firstScene = "Cover")
     {
@@ -179,7 +180,7 @@ public static class Scenes
         GameObject barrierCar = Prefab("BarrierCar");
         barrierCar.AddComponent<RandomBarrierCar>();
 
-        LevelMap map = Prefab("LevelMap").AddComponent<LevelMap>();
+        map = Prefab("LevelMap").AddComponent<LevelMap>();
         map.motorGetOnAreaPrefab = area;
         map.carStartPointPrefab = Prefab("CarStartPoint");
         map.finalPointPrefab = Prefab("FinalPoint");
