@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class BusParkFinalMission : MonoBehaviour
 {
-    public List<DancePeople> gettingOff;
+    List<DancePeople> gettingOff;
 
     void Update()
     {

@@ -9,6 +9,7 @@ public class FadeEffect : MonoBehaviour
 {
     static FadeEffect instance;
     public float alpha;
+    int fades;
 
     public static void DoFade(float time, GameObject target, string method)
     {
@@ -22,6 +23,7 @@ public class FadeEffect : MonoBehaviour
 
     IEnumerator Fade(float time, GameObject target, string method)
     {
+        int fade = ++fades;
         while (alpha < 1)
         {
             alpha = Mathf.MoveTowards(alpha, 1, Time.unscaledDeltaTime / time);
@@ -31,7 +33,8 @@ public class FadeEffect : MonoBehaviour
         {
             target.SendMessage(method);
         }
-        while (alpha > 0)
+        // A newer fade takes over the cover.
+        while (alpha > 0 && fade == fades)
         {
             alpha = Mathf.MoveTowards(alpha, 0, Time.unscaledDeltaTime / time);
             yield return null;
