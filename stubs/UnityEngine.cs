@@ -595,7 +595,11 @@ namespace UnityEngine
         }
 
         public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-        public static float Angle(Quaternion a, Quaternion b) { return (float)(2 * Math.Acos(Math.Min(Math.Abs(Dot(a, b)), 1f)) * Mathf.Rad2Deg); }
+        public static float Angle(Quaternion a, Quaternion b)
+        {
+            float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
+            return dot > 0.999999f ? 0 : (float)(2 * Math.Acos(dot) * Mathf.Rad2Deg);
+        }
 
         public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
         {
