@@ -125,9 +125,13 @@ public static class Scenes
             return art;
         }
         GameObject g = Make(name, parent);
-        if (type == typeof(GameObject) || type == typeof(Transform))
+        if (type == typeof(GameObject))
         {
-            return type == typeof(GameObject) ? (object)g : g.transform;
+            return g;
+        }
+        if (type == typeof(Transform))
+        {
+            return g.transform;
         }
         return typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(g, null);
     }

@@ -18,8 +18,7 @@ namespace UnityEngine
         internal static Dictionary<string, Object> resources = new Dictionary<string, Object>();
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Coroutine> routines = new List<Coroutine>();
-        internal static List<KeyValuePair<MonoBehaviour, string>> invokes = new List<KeyValuePair<MonoBehaviour, string>>();
-        internal static List<float> invokeTimes = new List<float>();
+        internal static List<(MonoBehaviour owner, string method, float time)> invokes = new List<(MonoBehaviour owner, string method, float time)>();
         internal static List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
         internal static HashSet<KeyCode> keys = new HashSet<KeyCode>();
         internal static string pendingScene;
@@ -28,7 +27,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in objects.ToArray()) DestroyNow(g);
-            resources.Clear(); routines.Clear(); invokes.Clear(); invokeTimes.Clear(); destroys.Clear(); keys.Clear();
+            resources.Clear(); routines.Clear(); invokes.Clear(); destroys.Clear(); keys.Clear();
             PlayerPrefs.DeleteAll();
             pendingScene = null; sceneBuilder = null; Application.loadedLevelName = string.Empty; Application.isPlaying = true;
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0; Time.timeScale = 1;
@@ -70,12 +69,11 @@ namespace UnityEngine
                 if (!r.owner.Running) routines.Remove(r);
                 else if (r.step < frame && Time.time >= r.resumeAt && !Step(r)) routines.Remove(r);
             }
-            for (int i = 0; i < invokes.Count; i++)
+            foreach (var call in invokes.ToArray())
             {
-                if (Time.time < invokeTimes[i]) continue;
-                KeyValuePair<MonoBehaviour, string> call = invokes[i];
-                invokes.RemoveAt(i); invokeTimes.RemoveAt(i--);
-                if (call.Key != null) Call(call.Key, call.Value);
+                if (Time.time < call.time) continue;
+                invokes.Remove(call);
+                if (call.owner != null) Call(call.owner, call.method);
             }
             foreach (KeyValuePair<Object, float> d in destroys.ToArray())
             {
@@ -442,8 +440,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            Engine.invokes.Add(new KeyValuePair<MonoBehaviour, string>(this, methodName));
-            Engine.invokeTimes.Add(Time.time + time);
+            Engine.invokes.Add((this, methodName, Time.time + time));
         }
     }
 
