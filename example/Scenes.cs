@@ -150,6 +150,16 @@ public static class Scenes
             Engine.Register(tip, Prefab(tip));
         }
 
+        foreach (string key in Main.Sington().GetKeysBySchema("Item"))
+        {
+            GDEItemData item;
+            Main.Sington().GetGameDate().TryGetCustom(key, out item);
+            if (item.icon != string.Empty)
+            {
+                Engine.Register("Icon/" + item.icon, new Sprite { name = item.icon });
+            }
+        }
+
         levelIconPrefab = Prefab("LevelIcon");
         Wire(levelIconPrefab.AddComponent<LevelIcon>());
 
@@ -166,6 +176,7 @@ public static class Scenes
             road.getOffPoints = new[] { Make("BackDoor", road.transform, new Vector3(1.2f, 0, -3)).transform, Make("BackDoorOutside", road.transform, new Vector3(3, 0, -3)).transform };
             Add<ArrowPositionList>("ArrowPositionList");
             Add<VehicleDetailControl>("Dashboard");
+            bus.tag = "Player";
             Engine.Register("Bus/" + car, bus);
         }
 
@@ -283,6 +294,7 @@ public static class Scenes
         ui.pause.SetActive(false);
         ui.win.SetActive(false);
         ui.fail.SetActive(false);
+        ui.skipButton.gameObject.SetActive(false);
 
         CarParkGameRule rule = Wire(Add<CarParkGameRule>("CarParkGameRule"));
         rule.followCamera = follow;

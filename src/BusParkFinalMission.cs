@@ -19,6 +19,7 @@ public class BusParkFinalMission : MonoBehaviour
                 rule.busRoadInfo.getOffList.Clear();
                 NotificationCenter.DefaultCenter.PostNotification(this, "ParkComplete_Final");
                 rule.busPeopleGooffFlag = true;
+                UITween.ShowTween("OpenBackDoor");
                 for (int i = 0; i < gettingOff.Count; i++)
                 {
                     gettingOff[i].WalkToTarget(rule.busRoadInfo.getOffPoints, false, true);

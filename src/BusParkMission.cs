@@ -51,6 +51,8 @@ public class BusParkMission : MonoBehaviour
                 isGettingIn = true;
                 rule.currentParkingMission = this;
                 NotificationCenter.DefaultCenter.PostNotification(this, "ParkComplete");
+                UITween.ShowTween("OpenBusDoor");
+                MasterAudio.PlaySound("dooropen");
                 rule.busRoadInfo.currentGetInList.AddRange(people);
                 for (int i = 0; i < people.Count; i++)
                 {

@@ -699,6 +699,7 @@ public class CarParkGameRule : MonoBehaviour
     }
     public void OnNextLevel()
     {
+        TimeManager.scale = 1;
         // After the last level, this goes back to the cover instead of advancing nowlevel.
         if (Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1) == null)
         {

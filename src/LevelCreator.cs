@@ -317,9 +317,9 @@ public class LevelCreator : MonoBehaviour
         parkYoffects.Clear();
         if (busstopshow.Count < 1)
         {
-            // Flags and offsets are stored by hierarchy order and read back by index in
-            // InstantiateLevel, so that order has to match the mission order.
-            ShowBusStop[] tempshowbusstoplist = new List<ShowBusStop>(transform.GetComponentsInChildren<ShowBusStop>(true)).ToArray();
+            // Flags and offsets are taken from each stop's mission object in route order, the
+            // order in which InstantiateLevel reads them back by index.
+            ShowBusStop[] tempshowbusstoplist = motorGetOnAreaList.ConvertAll(mission => mission.transform.parent.GetComponent<ShowBusStop>()).ToArray();
             for (int k = 0; k < tempshowbusstoplist.Length; k++)
             {
                 busstopshow.Add(tempshowbusstoplist[k].isShow);

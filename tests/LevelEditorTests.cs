@@ -121,6 +121,11 @@ public class LevelEditorTests : GameTest
         Assert.Same(finalLot, creator.finalParkingLot);
         Assert.Same(finalLot.entrance, arrow.target);
         Assert.Equal(Vector3.forward, arrow.transform.forward);
+
+        creator.SaveLevelInfo();
+        creator.SendMessage("ClearLevel");
+        creator.InstantiateLevel();
+        Assert.Equal(new[] { false, true, true, false }, creator.motorGetOnAreaList.Select(s => s.busStopObject.activeSelf));
     }
 
     [Fact]

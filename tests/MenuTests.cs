@@ -217,6 +217,7 @@ public class MenuTests : GameTest
         window.OnYes();
         Assert.True(tyre.data.isunlcok);
         Assert.Equal(Color.white, tyre.paintColor.color);
+        Assert.Equal("Tyre2", tyre.paintColor.sprite.name);
         Assert.Equal("ChangeWheel", chosen.last);
     }
 

@@ -22,6 +22,7 @@ public class RoundTests : GameTest
         Assert.False(level.finalPoint.activeSelf);
         Assert.Equal(9, rule.GetTotalPeople());
         Assert.Equal("0/9", rule.uiCtrl.goodText.text);
+        Assert.False(rule.uiCtrl.skipButton.gameObject.activeSelf);
         Assert.Equal(level.startPoint.transform.position, rule.userCar.transform.position);
         Assert.InRange(rule.time, 175f, 176f);
         Assert.Equal("01:00", rule.uiCtrl.bestTime.text);
@@ -44,7 +45,11 @@ public class RoundTests : GameTest
         Assert.Equal(3, rule.busRoadInfo.currentGetInList.Count);
         Assert.Equal("Camera2", rule.followCamera.currentCamera);
         Assert.True(rule.uiCtrl.skipButton.gameObject.activeSelf);
+        Assert.True(Scenes.tweens["OpenBusDoor"].isShow);
+        Assert.Contains("dooropen", MasterAudio.playing);
         Assert.True(Scenes.RunUntil(() => stop == null));
+        Assert.False(Scenes.tweens["OpenBusDoor"].isShow);
+        Assert.DoesNotContain("dooropen", MasterAudio.playing);
         Assert.Equal(time, rule.time);
         Assert.Equal("3/9", rule.uiCtrl.goodText.text);
         Assert.Equal(3, rule.busRoadInfo.getOffList.Count);
@@ -98,6 +103,7 @@ public class RoundTests : GameTest
         Finish(rule);
         CarParkUICtrl ui = rule.uiCtrl;
         Assert.True(ui.win.activeSelf);
+        Assert.True(Scenes.tweens["OpenBackDoor"].isShow);
         Assert.Equal(0, Time.timeScale);
         Assert.True(Scenes.tweens["Star3"].isShow);
         Assert.Equal("x3", ui.starCountText.text);
@@ -194,6 +200,7 @@ public class RoundTests : GameTest
         rule = Round();
         TimeManager.scale = 0;
         rule.OnNextLevel();
+        Assert.Equal(1, Time.timeScale);
         Assert.Equal(2, Data.GetUserData().nowlevel);
         Assert.True(Reaches("Garage"));
 

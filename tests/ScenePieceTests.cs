@@ -36,7 +36,6 @@ public class ScenePieceTests : GameTest
         CarParkGameRule rule = Round();
         HandUP crowd = Scenes.Find<HandUP>();
         Collider bus = rule.userCar.gameObject.AddComponent<Collider>();
-        bus.tag = "Player";
         crowd.SendMessage("OnTriggerEnter", bus);
         DancePeople[] people = crowd.GetComponentsInChildren<DancePeople>();
         Assert.Equal(crowd.aa, people.Count(p => p.GetComponent<Animator>().state == "HandUp"));
