@@ -248,6 +248,7 @@ public class CarParkGameRule : MonoBehaviour
             TempPeople.AddRange(peopleList);
             peopleList.Clear();
             GameObject.Destroy(levelCreator.gameObject);
+            GameObject.Destroy(levelPeoplePrefabLoader.gameObject);
             BlackFlash();
             Invoke("ClearPeople", 2.5f);
         }

@@ -13,16 +13,15 @@ public class GoUpTriger : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Key presses are checked every frame without reading havePeople, so V and C work wherever
-		// the player stands.
-		if(Input.GetKeyDown(KeyCode.V))
+		// V and C work only while someone stands in this car's trigger.
+		if(havePeople&&Input.GetKeyDown(KeyCode.V))
 		{
 			// The ride method runs by name after the fade, so renaming DoRide or DoUnRide breaks
 			// this silently.
 			FadeEffect.DoFade(1f,this.gameObject,"DoRide");
 			MasterAudio.PlaySound("Ride");
 		}
-		if(Input.GetKeyDown(KeyCode.C))
+		if(havePeople&&Input.GetKeyDown(KeyCode.C))
 		{
 			FadeEffect.DoFade(1f,this.gameObject,"DoUnRide");
 			MasterAudio.PlaySound("Ride");

@@ -96,8 +96,8 @@ public class LevelCreator : MonoBehaviour
         }
 
         // Checked again because CheckParkingLotLastStop may already have found a stop inside the
-        // finish lot; a new one is only made when none exists.
-        if (lastStopMission == null)
+        // finish lot; a new one is only made when none exists and the finish lies in a lot.
+        if (lastStopMission == null && finalParkingLot != null)
         {
             // This returns null when the finish lot holds no mission points, and
             // CreateMissionPoint would then throw on targetPoint.transform.
@@ -122,7 +122,7 @@ public class LevelCreator : MonoBehaviour
             CheckParkingLotFirstStop();
         }
 
-        if (firstStopMission == null)
+        if (firstStopMission == null && startParkingLot != null)
         {
             MotorMissionPoint tempMission = GetParkingLotMotorMissionPoint(startParkingLot);
             GameObject missionObject = CreateMissionPoint(tempMission, currentLevelMap.motorGetOnAreaPrefab,false);
@@ -381,7 +381,7 @@ public class LevelCreator : MonoBehaviour
             }
         }
 
-        if(Application.isPlaying&&CarParkGameRule.instanse.isFreeMode)
+        if(Application.isPlaying&&CarParkGameRule.instanse.isFreeMode&&finalPoint != null)
         {
             // In free mode the finish is hidden; finalPoint is null here when no finish was saved.
             finalPoint.gameObject.SetActive(false);

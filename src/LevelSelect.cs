@@ -12,12 +12,12 @@ public class LevelSelect : MonoBehaviour {
     public Text ShowNeedNum;
 
     /// <summary>
-    /// Plays the success animation only when the star total equals the unlock target exactly, and
-    /// hides it after two seconds.
+    /// Plays the success animation when the star total reaches the unlock target, and hides it
+    /// after two seconds.
     /// </summary>
     public void ShowFerr()
     {
-        if(ModeInfo.GetSington().NowStarNumber() == Main.Sington().GetUserData().unlockStarsNumber)
+        if(ModeInfo.GetSington().NowStarNumber() >= Main.Sington().GetUserData().unlockStarsNumber)
         {
             UITween.ShowTween("CanHitAnim");
             Invoke("HideAnimGood", 2);

@@ -129,6 +129,28 @@ public class LevelEditorTests : GameTest
     }
 
     [Fact]
+    public void ALevelOutsideTheLotsAndWithoutAFinishKeepsItsStopsInFreeMode()
+    {
+        LevelCreator creator = Editor(Point(20, 30), Point(-20, 50));
+        creator.missionCount = 2;
+        creator.SendMessage("CreateLevel");
+        creator.CreateParkingLotFirstStop();
+        creator.CreateParkingLotLastStop();
+        Assert.Equal(2, creator.motorGetOnAreaList.Count);
+
+        Object.DestroyImmediate(creator.finalPoint);
+        creator.SaveLevelInfo();
+        creator.SendMessage("ClearLevel");
+        creator.finalPoint = null;
+        Application.isPlaying = true;
+        CarParkGameRule.instanse = new GameObject("Rule").AddComponent<CarParkGameRule>();
+        CarParkGameRule.instanse.isFreeMode = true;
+        creator.InstantiateLevel();
+        Assert.Null(creator.finalPoint);
+        Assert.Equal(2, creator.motorGetOnAreaList.Count);
+    }
+
+    [Fact]
     public void BarrierCarsStandInTheLotsAwayFromTheStartAndFinal()
     {
         LevelCreator creator = Editor(Point(20, 30), Point(-20, 50));

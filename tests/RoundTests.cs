@@ -245,6 +245,11 @@ public class RoundTests : GameTest
         CarParkGameRule rule = Round();
         GoUpTriger ride = Scenes.Find<GoUpTriger>();
         Engine.Press(KeyCode.V);
+        Scenes.Run(1.1f);
+        Assert.False(ride.car.GetComponent<VehicleController>().isCanUse);
+
+        ride.SendMessage("OnTriggerEnter", rule.player.AddComponent<Collider>());
+        Engine.Press(KeyCode.V);
         Scenes.Run(0.5f);
         Assert.True(rule.player.activeSelf);
         Scenes.Run(0.6f);
