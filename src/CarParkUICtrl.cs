@@ -150,9 +150,9 @@ public class CarParkUICtrl : MonoBehaviour
     {
         // Minutes and seconds of the remaining time, with the fraction dropped. For example, 125.7
         // seconds shows as "02:05".
-        int currentbad = (int)(gameRule.time/60);
-        int current = (int)(gameRule.time - currentbad* 60);
-        gameTimeText.text = currentbad.ToString("00") + ":" + current.ToString("00");
+        int minutes = (int)(gameRule.time/60);
+        int seconds = (int)(gameRule.time - minutes* 60);
+        gameTimeText.text = minutes.ToString("00") + ":" + seconds.ToString("00");
     }
 
 
@@ -171,9 +171,9 @@ public class CarParkUICtrl : MonoBehaviour
     public string GetTimeString(float mtime)
     {
 
-        int currentbad = (int)(mtime / 60);
-        int current = (int)(mtime - currentbad * 60);
-        return currentbad.ToString("00") + ":" + current.ToString("00");
+        int minutes = (int)(mtime / 60);
+        int seconds = (int)(mtime - minutes * 60);
+        return minutes.ToString("00") + ":" + seconds.ToString("00");
     }
 
     public bool ToggleSkipButton(bool targetFlg)

@@ -3,7 +3,7 @@ using UnityEngine;
 public class HandUP : MonoBehaviour {
 
 	public DancePeople[] person;
-	public int aa;
+	public int handUpCount;
 	public bool HandUpFlag = true;
 
 	void OnTriggerEnter(Collider other) {
@@ -11,9 +11,8 @@ public class HandUP : MonoBehaviour {
 			person = GetComponentsInChildren<DancePeople> ();
 
 			// Max is exclusive, giving 1..Length people, always the first ones in child order.
-			int randomHandUpCount = Random.Range (1, person.Length+1);
-			aa = randomHandUpCount;
-			for(int i=0;i<randomHandUpCount;i++){
+			handUpCount = Random.Range (1, person.Length+1);
+			for(int i=0;i<handUpCount;i++){
 
 				person [i].HandUp ();
 			}

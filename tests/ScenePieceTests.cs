@@ -38,11 +38,11 @@ public class ScenePieceTests : GameTest
         Collider bus = rule.userCar.gameObject.AddComponent<Collider>();
         crowd.SendMessage("OnTriggerEnter", bus);
         DancePeople[] people = crowd.GetComponentsInChildren<DancePeople>();
-        Assert.Equal(crowd.aa, people.Count(p => p.GetComponent<Animator>().state == "HandUp"));
+        Assert.Equal(crowd.handUpCount, people.Count(p => p.GetComponent<Animator>().state == "HandUp"));
         Assert.Equal("HandUp", people[0].GetComponent<Animator>().state);
-        Assert.Equal(crowd.aa, MasterAudio.playing.Count(s => s.EndsWith("_Hello")));
+        Assert.Equal(crowd.handUpCount, MasterAudio.playing.Count(s => s.EndsWith("_Hello")));
         crowd.SendMessage("OnTriggerEnter", bus);
-        Assert.Equal(crowd.aa, MasterAudio.playing.Count(s => s.EndsWith("_Hello")));
+        Assert.Equal(crowd.handUpCount, MasterAudio.playing.Count(s => s.EndsWith("_Hello")));
         crowd.SendMessage("OnTriggerExit", bus);
         Assert.True(crowd.HandUpFlag);
     }
