@@ -530,7 +530,7 @@ public class CarParkGameRule : MonoBehaviour
     {
         player.SetActive(false);
         followCamera.ChangeCameraByName("Camera2", true);
-        followCamera.target = (((GoUpTriger)note.data["RideCar"]).car.transform);
+        followCamera.target = ((GoUpTriger)note.data["RideCar"]).car.transform;
     }
     void UnRideCar(NotificationCenter.Notification note)
     {
@@ -633,7 +633,7 @@ public class CarParkGameRule : MonoBehaviour
         UITween.ShowTween("winOver");
         DOVirtual.DelayedCall(0.5f, () =>
           {
-              WelbeVel.Rateme.RatemeLevelHandler.GetInstance().CompleteLevel((level).ToString(), () => UITween.ShowTween("winOverButton"));
+              WelbeVel.Rateme.RatemeLevelHandler.GetInstance().CompleteLevel(level.ToString(), () => UITween.ShowTween("winOverButton"));
           });
     }
     #endregion

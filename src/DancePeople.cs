@@ -113,7 +113,7 @@ public class DancePeople : MonoBehaviour {
             else
             {
                 nowPoint = 0;
-                transform.position = new Vector3(walkPoints[0].position.x, walkPoints[0].position.y, walkPoints[0].position.z);
+                transform.position = walkPoints[0].position;
                 if (!inGetOnState)
                 {
                     transform.rotation = walkPoints[nowPoint].rotation;
@@ -124,7 +124,7 @@ public class DancePeople : MonoBehaviour {
         else
         {
             nowPoint = 0;
-            transform.position = new Vector3(walkPoints[0].position.x, walkPoints[0].position.y, walkPoints[0].position.z);
+            transform.position = walkPoints[0].position;
             if (!inGetOnState)
             {
                 transform.rotation = walkPoints[nowPoint].rotation;
@@ -239,7 +239,7 @@ public class DancePeople : MonoBehaviour {
             transform.Translate(0, 0, walkForwardSpeed * Time.deltaTime);
             currentDistanceVector = transform.position - walkPoints[nowPoint].position;
             currentDistanceVector.y = 0;
-            if ((currentDistanceVector).magnitude > walkForwardSpeed * detectAdvanceTime)
+            if (currentDistanceVector.magnitude > walkForwardSpeed * detectAdvanceTime)
             {
                 newTargetPosition = GetGroundPosition(transform.position);
                 forwardTargetPoisiton = GetGroundPosition(transform.position + transform.forward * walkForwardSpeed * detectAdvanceTime);

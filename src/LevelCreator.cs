@@ -108,7 +108,7 @@ public class LevelCreator : MonoBehaviour
 
             motorGetOnAreaList.Add(targetBusMission);
             missionObject.transform.parent = this.transform;
-            missionObject.name = "GetOnMission" + (motorGetOnAreaList.Count);
+            missionObject.name = "GetOnMission" + motorGetOnAreaList.Count;
 
             // Run again so the new stop is hidden and moved to the end of motorGetOnAreaList.
             CheckParkingLotLastStop();
@@ -132,7 +132,7 @@ public class LevelCreator : MonoBehaviour
             // Inserted at index 0 so the stop in the start lot is the first one the bus visits.
             motorGetOnAreaList.Insert(0,targetBusMission);
             missionObject.transform.parent = this.transform;
-            missionObject.name = "GetOnMission" + (0);
+            missionObject.name = "GetOnMission0";
 
             CheckParkingLotFirstStop();
         }
@@ -233,12 +233,7 @@ public class LevelCreator : MonoBehaviour
     
     public GameObject CreateMissionPoint(MotorMissionPoint targetPoint,GameObject targetPrefab,bool useParkAreaPosition)
     {
-        GameObject targetObject = null;
-
-        if (targetObject == null)
-        {
-            targetObject = Instantiate(targetPrefab) as GameObject;
-        }
+        GameObject targetObject = Instantiate(targetPrefab);
 
         targetObject.transform.rotation = targetPoint.transform.rotation;
         if (useParkAreaPosition)
@@ -504,7 +499,7 @@ public class LevelCreator : MonoBehaviour
         // or not it is in a lot.
         for (int k = 0; k < motorGetOnAreaList.Count; k++)
         {
-            for (int i = 0; i < (parkingLots.Length); i++)
+            for (int i = 0; i < parkingLots.Length; i++)
             {
                 if (parkingLots[i] != null && parkingLots[i].IsParkAreaInParkingLot(motorGetOnAreaList[k].transform))
                 {
@@ -519,7 +514,7 @@ public class LevelCreator : MonoBehaviour
 
         if (motorGetOnAreaList.Count>0)
         {
-            motorGetOnAreaList[(motorGetOnAreaList.Count)-1].gameObject.SetActive(false);
+            motorGetOnAreaList[motorGetOnAreaList.Count-1].gameObject.SetActive(false);
         }
 
 
@@ -529,7 +524,7 @@ public class LevelCreator : MonoBehaviour
     {
         bool isWithFinalParkingLot = false;
 
-        for (int i = 0; i < (parkingLots.Length); i++)
+        for (int i = 0; i < parkingLots.Length; i++)
         {
             if (parkingLots[i] != null)
             {
@@ -567,12 +562,7 @@ public class LevelCreator : MonoBehaviour
 
     public GameObject InstantiateMissionPoint(TransformInfo targetInfo, GameObject targetPrefab)
     {
-        GameObject targetObject = null;
-
-        if (targetObject == null)
-        {
-            targetObject = Instantiate(targetPrefab) as GameObject;
-        }
+        GameObject targetObject = Instantiate(targetPrefab);
 
         // Parented here before the ground snap, so ClearLevel-style cleanup and FindChild by name
         // can locate it.

@@ -41,16 +41,7 @@ public class LevelSelect : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        List<string> keys = new List<string>();
-        List<string> allKeys = Main.Sington().GetKeysBySchema("LevelData");
-
-        foreach (var key in allKeys)
-        {
-            GDELevelDataData data;
-
-            Main.Sington().GetGameDate().TryGetCustom(key, out data);
-            keys.Add(key);
-        }
+        List<string> keys = Main.Sington().GetKeysBySchema("LevelData");
         ShowNeedNum.text = ModeInfo.GetSington().NowStarNumber() + "/" + Main.Sington().GetUserData().unlockStarsNumber;
         List<GameObject> tempList = maker.MakeList(keys.Count);
 

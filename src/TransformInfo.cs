@@ -17,12 +17,12 @@ public class TransformInfo{
 	public void SaveInfo(Transform targetTransform)
 	{
 		this.position = targetTransform.position;
-		this.rotation = targetTransform.transform.rotation.eulerAngles;
+		this.rotation = targetTransform.rotation.eulerAngles;
 	}
 
 	public void LoadInfo(Transform targetTransform)
 	{
 		targetTransform.position = this.position;
-		targetTransform.transform.rotation = Quaternion.Euler(this.rotation);
+		targetTransform.rotation = Quaternion.Euler(this.rotation);
 	}
 }
